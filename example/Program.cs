@@ -16,9 +16,10 @@ static class Program
         var plugin = new ProvisionCustom { OutputDirectory = Directory.CreateDirectory(args[1]) };
         plugin.PropertyError += (message, property) => Console.WriteLine("Property error: " + message + " " + property);
         plugin.LoadConfiguration();
+        bool enabled = plugin.IsProvisionable();
         Console.WriteLine("Code: " + plugin.Code + "\nDisplayName: " + plugin.DisplayName + "\nIsInstalled: " + plugin.IsInstalled()
-            + "\nIsProvisionable: " + plugin.IsProvisionable() + "\nOnCreate: " + plugin.OnCreation + "\nOnRemove: " + plugin.OnRemove);
-        if (!plugin.IsProvisionable())
+            + "\nIsProvisionable: " + enabled + "\nOnCreate: " + plugin.OnCreation + "\nOnRemove: " + plugin.OnRemove);
+        if (!enabled)
         {
             Console.WriteLine("The plug-in is not enabled.");
             return 1;
