@@ -94,6 +94,7 @@ namespace CylaTia.Provision.Custom
                 // Start does not wait, so a return code of 1 means only that the program was
                 // launched, not that it succeeded.
                 x.Start();
+                x.Dispose();
 
                 base.Provision(Options, Scope);
 
@@ -114,6 +115,7 @@ namespace CylaTia.Provision.Custom
 
             try
             {
+                LoadConfiguration();
 
                 // Domains is read only for this null check; a missing list raises a property error
                 // and the method goes on.
@@ -139,6 +141,7 @@ namespace CylaTia.Provision.Custom
                 x.StartInfo.Arguments = "\"" + opts + "\"";
 
                 x.Start();
+                x.Dispose();
 
             }
 

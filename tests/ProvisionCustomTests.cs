@@ -92,7 +92,6 @@ public class ProvisionCustomTests : IDisposable
     public void RemoveStartsOnRemoveAndReportsMissingDomains()
     {
         string log = Program("OnRemove.exe");
-        plugin.LoadConfiguration();
         string error = null;
         plugin.PropertyError += (message, property) => error = message;
         var options = new ProvisionParameterManager();
