@@ -83,18 +83,18 @@ namespace CylaTia.Provision.Custom
             {
                 LoadConfiguration();
 
-                Process x = new Process();
+                Process process = new Process();
 
-                x.StartInfo.FileName = appDir + "\\" + _OnCreate;
-                string opts = Path.Combine(OutputDirectory.FullName, "config.xml");
+                process.StartInfo.FileName = appDir + "\\" + _OnCreate;
+                string configPath = Path.Combine(OutputDirectory.FullName, "config.xml");
 
                 // Quotes keep a path with spaces as a single argument.
-                x.StartInfo.Arguments = "\"" + opts + "\"";
+                process.StartInfo.Arguments = "\"" + configPath + "\"";
 
                 // Start does not wait, so a return code of 1 means only that the program was
                 // launched, not that it succeeded.
-                x.Start();
-                x.Dispose();
+                process.Start();
+                process.Dispose();
 
                 base.Provision(Options, Scope);
 
@@ -133,15 +133,15 @@ namespace CylaTia.Provision.Custom
                 // afterwards.
                 base.Provision(Options, Scope);
 
-                Process x = new Process();
+                Process process = new Process();
 
-                x.StartInfo.FileName =  appDir + "\\"+ _OnRemove;
+                process.StartInfo.FileName =  appDir + "\\"+ _OnRemove;
 
-                string opts = Path.Combine(OutputDirectory.FullName, "config.xml");
-                x.StartInfo.Arguments = "\"" + opts + "\"";
+                string configPath = Path.Combine(OutputDirectory.FullName, "config.xml");
+                process.StartInfo.Arguments = "\"" + configPath + "\"";
 
-                x.Start();
-                x.Dispose();
+                process.Start();
+                process.Dispose();
 
             }
 
