@@ -100,7 +100,7 @@ namespace CylaTia.Provision.Custom
 
             }
 
-            catch (Exception ex)
+            catch (Exception)
             {
                 // Any failure, including a missing executable, gives 0 instead of an exception.
                 rc = 0;
@@ -145,7 +145,7 @@ namespace CylaTia.Provision.Custom
 
             }
 
-            catch (Exception ex)
+            catch (Exception)
             {
                 rc = 0;
             }
