@@ -157,9 +157,7 @@ namespace CylaTia.Provision.Custom
         public override bool IsProvisionable()
         {
             // Enabled only when the registry value is exactly 1; missing defaults to 0.
-            bool rc = RegistryAccess.GetRegistryLong(@"SOFTWARE\CylaTia\CylaTia\Provision\" + Code, @"Enabled", 0, "") == 1 ;
-
-            return rc;
+            return RegistryAccess.GetRegistryLong(@"SOFTWARE\CylaTia\CylaTia\Provision\" + Code, @"Enabled", 0, "") == 1;
         }
 
 
